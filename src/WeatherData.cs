@@ -1,0 +1,66 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Networking;
+
+/// <summary>
+/// Holds fields for a weather reading; GetTemp fetches the current weather and keeps the raw
+/// response split into words.
+/// </summary>
+public class WeatherData : MonoBehaviour
+{
+
+    public string _CITY;
+    public float _TEMP;
+    public WeatherType _WEATHER;
+
+    public string[] jsonwords;
+
+    public enum WeatherType
+    {
+        ClearSky,
+        FewClouds,
+        ScatteredClouds,
+        BrokenClouds,
+        ShowerRain,
+        Rain,
+        ThunderStorm,
+        Snow,
+        Mist
+    }
+
+    /// <summary>
+    /// Nothing shown starts this coroutine, and the fields are not filled from the response.
+    /// </summary>
+    IEnumerator GetTemp()
+    {
+        string url = "https://api.openweathermap.org/data/2.5/weather?q=Groningen&appid=YOUR_API_KEY";
+        UnityWebRequest webRequest = UnityWebRequest.Get(url);
+        yield return webRequest.SendWebRequest();
+
+        if(webRequest.error == null)
+        {
+            var RequestData = webRequest.downloadHandler.text;
+            // Splitting on colon, comma and quote turns the JSON into a flat word list, with empty
+            // entries between adjacent separators.
+            string[] words = RequestData.Split(':',',', '"');
+            jsonwords = words;
+        }
+    }
+
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+
+    }
+    /// <summary>
+    /// Kelvin minus 273.15; for example 283.15 K gives 10 °C.
+    /// </summary>
+    public float ConvertToCelsius(float kelvin)
+    {
+        float celsius = kelvin - 273.15f;
+        return celsius;
+    }
+}
