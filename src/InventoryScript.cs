@@ -168,8 +168,8 @@ public class InventoryScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Swaps an inventory item named one with an otherItems entry named two; the last match of each
-    /// name wins, and if either is missing nothing changes.
+    /// Swaps an inventory item named one with an entry named two in other, the other character's
+    /// list; the last match of each name wins, and if either is missing nothing changes.
     /// </summary>
     public void SwitchItems(string one, string two, List<Item> other)
     {
@@ -189,11 +189,11 @@ public class InventoryScript : MonoBehaviour
             }
         }
 
-        for (int i = 0; i < otherItems.Count; i++)
+        for (int i = 0; i < other.Count; i++)
         {
-            if (otherItems[i].itemName == two)
+            if (other[i].itemName == two)
             {
-                t = otherItems[i];
+                t = other[i];
                 indexTwo = i;
             }
         }
@@ -202,7 +202,7 @@ public class InventoryScript : MonoBehaviour
         if (o != null && t != null)
         {
             inventoryItems[indexOne] = t;
-            otherItems[indexTwo] = o;
+            other[indexTwo] = o;
         }
     }
 
