@@ -16,6 +16,8 @@ public class WeatherData : MonoBehaviour
 
     public string[] jsonwords;
 
+    public string url = "https://api.openweathermap.org/data/2.5/weather?q=Groningen&appid=YOUR_API_KEY";
+
     public enum WeatherType
     {
         ClearSky,
@@ -30,11 +32,10 @@ public class WeatherData : MonoBehaviour
     }
 
     /// <summary>
-    /// Nothing shown starts this coroutine, and the fields are not filled from the response.
+    /// Start runs this coroutine; the fields are not filled from the response.
     /// </summary>
     IEnumerator GetTemp()
     {
-        string url = "https://api.openweathermap.org/data/2.5/weather?q=Groningen&appid=YOUR_API_KEY";
         UnityWebRequest webRequest = UnityWebRequest.Get(url);
         yield return webRequest.SendWebRequest();
 
@@ -48,6 +49,11 @@ public class WeatherData : MonoBehaviour
         }
     }
 
+
+    void Start()
+    {
+        StartCoroutine(GetTemp());
+    }
 
     // Update is called once per frame
     void Update()
