@@ -47,7 +47,6 @@ public static class Host
                 return $"{command} needs {needed} numbers";
             }
         }
-        GameObject target = GameObject.Find(rest);
         string shown = "";
         switch (command)
         {
@@ -75,6 +74,7 @@ public static class Host
             case "hover":
             case "leave":
             case "press":
+                GameObject target = GameObject.Find(rest);
                 if (!target)
                 {
                     return $"no active object named {rest}";
