@@ -44,7 +44,7 @@ public static class Host
         {
             if (i + 1 >= words.Length || !float.TryParse(words[i + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out n[i]))
             {
-                return $"{command} needs {needed} numbers";
+                return $"{command} needs {needed} number{(needed > 1 ? "s" : "")}";
             }
         }
         string shown = "";
