@@ -82,8 +82,9 @@ public class GameTests
             int before = Woods().Count;
             Host.Do("move 1 0 2");
             Vector3 player = Player.Instance.transform.position;
-            drops.Add(Woods().Count > before);
-            Assert.All(Woods().Skip(before), w => Assert.True(Math.Abs(w.x - player.x) <= 2.001f && Math.Abs(w.y - player.y) <= 2.001f));
+            List<Vector3> woods = Woods();
+            drops.Add(woods.Count > before);
+            Assert.All(woods.Skip(before), w => Assert.True(Math.Abs(w.x - player.x) <= 2.001f && Math.Abs(w.y - player.y) <= 2.001f));
             Host.Do("move -1 0 2");
         }
         Assert.Contains(true, drops);
