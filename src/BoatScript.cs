@@ -32,11 +32,10 @@ public class BoatScript : MonoBehaviour
     void Start()
     {
         SpriteRenderer sprite = parent.GetComponent<SpriteRenderer>();
-        // Texture width divided by 25 gives the click box in world units, e.g. a 150 px texture
-        // gives 6 units. Integer division drops the remainder, and height uses the width too, so
-        // the box is square.
+        // Texture size divided by 25 gives the click box in world units, e.g. a 150 px texture
+        // gives 6 units. Integer division drops the remainder.
         width = sprite.sprite.texture.width/25;
-        height = sprite.sprite.texture.width/25;
+        height = sprite.sprite.texture.height/25;
         left = this.transform.position.x - width/2;
         right = this.transform.position.x + width/2;
         up = this.transform.position.y + height/2;

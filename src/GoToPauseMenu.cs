@@ -58,13 +58,13 @@ public class GoToPauseMenu : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     public void OnPointerEnter(PointerEventData eventData)
     {
         isOver = true;
-        // Hovering freezes time right away. Leaving does not restore it; only the click path sets
-        // timeScale back to 1.
+        // Hovering freezes time right away; leaving or clicking sets timeScale back to 1.
         Time.timeScale = 0;
     }
     public void OnPointerExit(PointerEventData eventData)
     {
         isOver = false;
+        Time.timeScale = 1;
     }
 
     // Update is called once per frame

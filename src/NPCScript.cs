@@ -29,9 +29,9 @@ public class NPCScript : MonoBehaviour
     void Start()
     {
         SpriteRenderer sprite = parent.GetComponent<SpriteRenderer>();
-        // Same click box as the boat: texture width / 25 world units, square.
+        // Same click box as the boat: texture size / 25 world units.
         width = sprite.sprite.texture.width/25;
-        height = sprite.sprite.texture.width/25;
+        height = sprite.sprite.texture.height/25;
         left = this.transform.position.x - width/2;
         right = this.transform.position.x + width/2;
         up = this.transform.position.y + height/2;

@@ -35,7 +35,7 @@ public class PickupAbleObject : MonoBehaviour
         pos = parent.transform.position;
         SpriteRenderer sprite = parent.GetComponent<SpriteRenderer>();
         width = sprite.sprite.texture.width/25;
-        height = sprite.sprite.texture.width/25;
+        height = sprite.sprite.texture.height/25;
 
         item.itemSprite = sprite.sprite;
         item.itemName = itemName;
@@ -69,9 +69,12 @@ public class PickupAbleObject : MonoBehaviour
 
     void Update()
     {   
-        // Called from Update every frame as well as by Unity on a collider click, so it also works
-        // on objects without a collider.
-        OnMouseDown();
+        // Unity calls OnMouseDown on a collider click; Update calls it for objects without a
+        // collider, so that one click adds the item once.
+        if(GetComponent<Collider2D>() == null)
+        {
+            OnMouseDown();
+        }
         if(isBeingHeld)
         {
             Vector3 mousePos = Input.mousePosition;

@@ -36,7 +36,7 @@ public class WeatherData : MonoBehaviour
     /// </summary>
     IEnumerator GetTemp()
     {
-        UnityWebRequest webRequest = UnityWebRequest.Get(url);
+        using UnityWebRequest webRequest = UnityWebRequest.Get(url);
         yield return webRequest.SendWebRequest();
 
         if(webRequest.error == null)

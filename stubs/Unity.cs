@@ -215,7 +215,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Runs one frame: Start for behaviours not yet started, FixedUpdate unless time is
-        /// stopped, Update, coroutines, then input, destroys and scene loads at the frame's end.
+        /// stopped, OnMouseDown on a clicked collider, Update, coroutines, then input, destroys and scene loads at the frame's end.
         /// </summary>
         public static void Frame()
         {
@@ -231,6 +231,13 @@ namespace UnityEngine
             if (Time.timeScale != 0)
             {
                 Each(behaviours, b => b.Call("FixedUpdate"));
+            }
+            Camera camera = Camera.main;
+            if (Input.GetMouseButtonDown(0) && camera)
+            {
+                Vector3 mouse = camera.ScreenToWorldPoint(Input.mousePosition);
+                objects.FirstOrDefault(g => g.activeInHierarchy && g.GetComponent<BoxCollider2D>() is BoxCollider2D box
+                    && box.bounds.min.x < mouse.x && mouse.x < box.bounds.max.x && box.bounds.min.y < mouse.y && mouse.y < box.bounds.max.y)?.SendMessage("OnMouseDown");
             }
             Each(behaviours, b => b.Call("Update"));
             Each(behaviours, b => b.ResumeCoroutines());
@@ -503,7 +510,9 @@ namespace UnityEngine
         public GameObject gameObject;
     }
 
-    public class BoxCollider2D : Component
+    public class Collider2D : Component { }
+
+    public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
         internal readonly HashSet<BoxCollider2D> touching = new HashSet<BoxCollider2D>();
@@ -657,7 +666,7 @@ namespace UnityEngine.Networking
     }
 
     /// <summary>A real GET, done when sent: http and https through HttpClient, file:// from disk.</summary>
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         public string url;
@@ -679,5 +688,7 @@ namespace UnityEngine.Networking
             }
             return new AsyncOperation { isDone = true };
         }
+
+        public void Dispose() { }
     }
 }

@@ -141,6 +141,11 @@ public class GameTests
         Assert.NotNull(GameObject.Find("String"));
         Assert.NotNull(Inventory.GetItem("Cloth"));
         Assert.Null(Inventory.GetItem("String"));
+
+        GameObject.Find("wood").AddComponent<BoxCollider2D>();
+        Host.Do("click 2 -2");
+        Assert.NotNull(Inventory.GetItem("wood"));
+        Assert.Null(Inventory.GetItem("wood"));
     }
 
     [Fact]
@@ -253,6 +258,8 @@ public class GameTests
         Host.Do("move 1 0 6");
         Host.Do("hover Play");
         Assert.Equal(0f, Time.timeScale);
+        Host.Do("leave Play");
+        Assert.Equal(1f, Time.timeScale);
         Host.Do("press Play");
         Assert.Equal(1f, Time.timeScale);
         Host.Do("wait 1");
