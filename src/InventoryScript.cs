@@ -136,13 +136,15 @@ public class InventoryScript : MonoBehaviour
 
     }
 
-    public void AddItem(Item toAdd)
+    public bool AddItem(Item toAdd)
     {
-        // Items past 15 are silently dropped.
+        // Items past 15 are refused; the result says whether the item was added.
         if (inventoryItems.Count < 15)
         {
             inventoryItems.Add(toAdd);
+            return true;
         }
+        return false;
     }
 
     /// <summary>

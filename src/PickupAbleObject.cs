@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A world item that goes into the inventory when clicked within 6 units of its spawn point, then
-/// destroys itself.
+/// destroys itself; it stays while the inventory is full.
 /// </summary>
 public class PickupAbleObject : MonoBehaviour
 {
@@ -60,8 +60,10 @@ public class PickupAbleObject : MonoBehaviour
                 
                 if(Vector3.Distance(pos, Player.Instance.transform.position) < 6)
                 {
-                        inventory.AddItem(item);
-                        Destroy(parent);
+                        if(inventory.AddItem(item))
+                        {
+                            Destroy(parent);
+                        }
                 }   
             }
         }

@@ -146,6 +146,14 @@ public class GameTests
         Host.Do("click 2 -2");
         Assert.NotNull(Inventory.GetItem("wood"));
         Assert.Null(Inventory.GetItem("wood"));
+
+        for (int i = 0; i < 15; i++)
+        {
+            Inventory.AddItem(new Item { itemName = "rock" });
+        }
+        Host.Do("click -2 2");
+        Host.Do("wait 1");
+        Assert.NotNull(GameObject.Find("wood"));
     }
 
     [Fact]
