@@ -215,7 +215,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Runs one frame: Start for behaviours not yet started, FixedUpdate unless time is
-        /// stopped, OnMouseDown on a clicked collider, Update, coroutines, then input, destroys and scene loads at the frame's end.
+        /// stopped, OnMouseDown on a clicked collider, Update, coroutines, then input, destroys
+        /// and scene loads at the frame's end.
         /// </summary>
         public static void Frame()
         {
