@@ -9,12 +9,12 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class GoToPauseMenu : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {
-    Button button1;
-    Button button2;
-    Button button3;
-    Button button4;
-    Button button5;
-    Button button6;
+    Button settingsButton;
+    Button pauseButton;
+    Button musicOffButton;
+    Button musicOnButton;
+    Button playButton;
+    Button exitToMainMenuButton;
 
 
 
@@ -26,31 +26,31 @@ public class GoToPauseMenu : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     {
         // GameObject.Find only sees active objects, so each named button must exist and be active
         // when Start runs, or GetComponent throws.
-        button1 = GameObject.Find("Settings").GetComponent<Button>();
-        button2 = GameObject.Find("Pause").GetComponent<Button>();
-        button3 = GameObject.Find("Music Off").GetComponent<Button>();
-        button4 = GameObject.Find("Music On").GetComponent<Button>();
-        button5 = GameObject.Find("Play").GetComponent<Button>();
-        button6 = GameObject.Find("Exit To Main Menu").GetComponent<Button>();
+        settingsButton = GameObject.Find("Settings").GetComponent<Button>();
+        pauseButton = GameObject.Find("Pause").GetComponent<Button>();
+        musicOffButton = GameObject.Find("Music Off").GetComponent<Button>();
+        musicOnButton = GameObject.Find("Music On").GetComponent<Button>();
+        playButton = GameObject.Find("Play").GetComponent<Button>();
+        exitToMainMenuButton = GameObject.Find("Exit To Main Menu").GetComponent<Button>();
        
         // Every button starts 1000 units above its placed position, out of view.
-        setButtonoutsideScreen(button1, 1);
-        setButtonoutsideScreen(button2, 1);
-        setButtonoutsideScreen(button3, 1);
-        setButtonoutsideScreen(button4, 1);
-        setButtonoutsideScreen(button5, 1);
-        setButtonoutsideScreen(button6, 1);
+        setButtonoutsideScreen(settingsButton, 1);
+        setButtonoutsideScreen(pauseButton, 1);
+        setButtonoutsideScreen(musicOffButton, 1);
+        setButtonoutsideScreen(musicOnButton, 1);
+        setButtonoutsideScreen(playButton, 1);
+        setButtonoutsideScreen(exitToMainMenuButton, 1);
 
         isInPauseMenu = false;
       
     }
     /// <summary>
-    /// height is a sign: 1 moves the button up 1000 units, -1 moves it back down.
+    /// direction 1 moves the button up 1000 units, -1 moves it back down.
     /// </summary>
-    void setButtonoutsideScreen(Button button, int height)
+    void setButtonoutsideScreen(Button button, int direction)
     {
         Vector3 pos = button.transform.position;
-        pos.y = pos.y + (1000 * height);
+        pos.y = pos.y + (1000 * direction);
         button.transform.position = pos;
     }
 
@@ -90,27 +90,27 @@ public class GoToPauseMenu : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
             if (!isInPauseMenu)
             {
                 isInPauseMenu = true;
-                setButtonoutsideScreen(button1, -1);
+                setButtonoutsideScreen(settingsButton, -1);
 
-                setButtonoutsideScreen(button2, -1);
-                setButtonoutsideScreen(button3, -1);
+                setButtonoutsideScreen(pauseButton, -1);
+                setButtonoutsideScreen(musicOffButton, -1);
 
-                setButtonoutsideScreen(button4, -1);
-                setButtonoutsideScreen(button5, -1);
-                setButtonoutsideScreen(button6, -1);
+                setButtonoutsideScreen(musicOnButton, -1);
+                setButtonoutsideScreen(playButton, -1);
+                setButtonoutsideScreen(exitToMainMenuButton, -1);
             }
             else
             {
                 isInPauseMenu = false;
-                setButtonoutsideScreen(button1, 1);
+                setButtonoutsideScreen(settingsButton, 1);
 
-                setButtonoutsideScreen(button2, 1);
-                setButtonoutsideScreen(button3, 1);
+                setButtonoutsideScreen(pauseButton, 1);
+                setButtonoutsideScreen(musicOffButton, 1);
 
-                setButtonoutsideScreen(button4, 1);
-                setButtonoutsideScreen(button5, 1);
+                setButtonoutsideScreen(musicOnButton, 1);
+                setButtonoutsideScreen(playButton, 1);
 
-                setButtonoutsideScreen(button6, 1);
+                setButtonoutsideScreen(exitToMainMenuButton, 1);
 
             }
 
