@@ -83,11 +83,11 @@ public class InventoryScript : MonoBehaviour
                 float height = rT.rect.height;
                 // The rect size is in local units while the centre is in screen pixels, so hits
                 // line up only where a unit equals a pixel.
-                Vector3 i_p = Camera.main.WorldToScreenPoint(slot.transform.position);
-                float left = i_p.x - width/2;
-                float right = i_p.x + width/2;
-                float up = i_p.y + height/2;
-                float down = i_p.y - height/2;
+                Vector3 slotPos = Camera.main.WorldToScreenPoint(slot.transform.position);
+                float left = slotPos.x - width/2;
+                float right = slotPos.x + width/2;
+                float up = slotPos.y + height/2;
+                float down = slotPos.y - height/2;
 
                 if(mousePos.x > left && mousePos.x < right && mousePos.y > down && mousePos.y < up)
                 {
@@ -176,8 +176,8 @@ public class InventoryScript : MonoBehaviour
     public void SwitchItems(string one, string two, List<Item> other)
     {
        
-        Item o = null;
-        Item t = null;
+        Item itemOne = null;
+        Item itemTwo = null;
 
         int indexOne = 0;
         int indexTwo = 0;
@@ -186,7 +186,7 @@ public class InventoryScript : MonoBehaviour
         {
             if (inventoryItems[i].itemName == one)
             {
-                o = inventoryItems[i];
+                itemOne = inventoryItems[i];
                 indexOne = i;
             }
         }
@@ -195,16 +195,16 @@ public class InventoryScript : MonoBehaviour
         {
             if (other[i].itemName == two)
             {
-                t = other[i];
+                itemTwo = other[i];
                 indexTwo = i;
             }
         }
 
         
-        if (o != null && t != null)
+        if (itemOne != null && itemTwo != null)
         {
-            inventoryItems[indexOne] = t;
-            other[indexTwo] = o;
+            inventoryItems[indexOne] = itemTwo;
+            other[indexTwo] = itemOne;
         }
     }
 
@@ -214,15 +214,14 @@ public class InventoryScript : MonoBehaviour
     /// </summary>
     public Texture2D FromSpriteToTexture2D(Sprite sprite)
     {
-        Texture2D newText = new Texture2D((int)sprite.rect.width, (int)sprite.rect.height);
-        Color[] newColor = new Color[(int)sprite.rect.width * (int)sprite.rect.height];
-        newColor = sprite.texture.GetPixels((int)sprite.textureRect.x,
+        Texture2D newTexture = new Texture2D((int)sprite.rect.width, (int)sprite.rect.height);
+        Color[] newColor = sprite.texture.GetPixels((int)sprite.textureRect.x,
                                                   (int)sprite.textureRect.y,
                                                   (int)sprite.textureRect.width,
                                                   (int)sprite.textureRect.height
                                                   );
-        newText.SetPixels(newColor);
-        newText.Apply();
-        return newText;
+        newTexture.SetPixels(newColor);
+        newTexture.Apply();
+        return newTexture;
     }
 }
