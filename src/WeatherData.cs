@@ -41,11 +41,9 @@ public class WeatherData : MonoBehaviour
 
         if(webRequest.error == null)
         {
-            var RequestData = webRequest.downloadHandler.text;
             // Splitting on colon, comma and quote turns the JSON into a flat word list, with empty
             // entries between adjacent separators.
-            string[] words = RequestData.Split(':',',', '"');
-            jsonwords = words;
+            jsonwords = webRequest.downloadHandler.text.Split(':',',', '"');
         }
     }
 
@@ -66,7 +64,6 @@ public class WeatherData : MonoBehaviour
     /// </summary>
     public float ConvertToCelsius(float kelvin)
     {
-        float celsius = kelvin - 273.15f;
-        return celsius;
+        return kelvin - 273.15f;
     }
 }
